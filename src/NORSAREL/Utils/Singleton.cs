@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace NORSAREL.Utils
+{
+    /// Singleton class for finding singletons in scenes
+    /// <typeparam name="T">Type of singleton object</typeparam>
+    public class Singleton<T> : MonoBehaviour where T : UnityEngine.Object
+    {
+        private static T _instance;
+        private static bool _isInstanceSet = false;
+
+        public static T Instance
+        {
+            get
+            {
+                if (!_isInstanceSet)
+                {
+                    _isInstanceSet = true;
+                    _instance = FindObjectOfType<T>();
+                }
+
+                return _instance;
+            }
+        }
+    }
+}

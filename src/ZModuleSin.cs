@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ZModuleSin : MonoBehaviour
+{
+    void Update()
+    {
+        transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Sin(Time.time), transform.localPosition.z);
+    }
+}
