@@ -16,7 +16,7 @@ public class MiniGamesManager : MonoBehaviour
     public GameObject ArmGame;
     
     public static MiniGamesManager Instance { get => _instance; private set => _instance = value; }
-    public CurrentMiniGame CurrentMiniGame { get; set; }
+    public CurrentMiniGame CurrentMiniGame { get; set; } = CurrentMiniGame.None;
 
     private void Awake()
     {

@@ -60,7 +60,7 @@ public class UIExcelCell : UIExcelCellBase
             var boolValue = displayValue <= 0 ? 0 : 1;
             if (boolValue != CellViewBool.DropdownValue.value)
             {
-                CellViewBool.DropdownValue.value = boolValue;
+                CellViewBool.DropdownValue.SetValueWithoutNotify(boolValue);
             }
         }
         else if (isValue)

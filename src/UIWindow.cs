@@ -37,6 +37,7 @@ public class AnimationEventSound : AnimationEvent
 
 	public override void ExecuteEvent()
 	{
+		SoundManager.Instance.PlaySound(AudioClip);
 	}
 }
 

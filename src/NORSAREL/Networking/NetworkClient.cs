@@ -138,7 +138,7 @@ namespace NORSAREL.Networking
             Debug.LogError($"Network error: {socketError}");
         }
 
-        public void OnNetworkReceive(NetPeer peer, NetPacketReader reader, DeliveryMethod deliveryMethod)
+        public void OnNetworkReceive(NetPeer peer, NetPacketReader reader, byte channelNumber, DeliveryMethod deliveryMethod)
         {
             OpCodes opcode = (OpCodes) reader.GetInt();
 

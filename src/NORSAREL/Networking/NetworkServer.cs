@@ -84,7 +84,7 @@ public class NetworkServer : Singleton<NetworkServer>, INetEventListener, INetLo
     public void OnNetworkLatencyUpdate(NetPeer peer, int latency) {
     }
 
-    public void OnNetworkReceive(NetPeer netPeer, NetPacketReader reader, DeliveryMethod deliveryMethod) {
+    public void OnNetworkReceive(NetPeer netPeer, NetPacketReader reader, byte channelNumber, DeliveryMethod deliveryMethod) {
         OpCodes msgOpCode = (OpCodes)reader.GetInt();
 
         switch (msgOpCode) {
@@ -111,7 +111,7 @@ public class NetworkServer : Singleton<NetworkServer>, INetEventListener, INetLo
     }
 
     public void OnPeerDisconnected(NetPeer netPeer, DisconnectInfo disconnectInfo) {
-        Debug.Log($"Peer disconnected {netPeer.EndPoint}, info: {disconnectInfo.Reason}");
+        Debug.Log($"Peer disconnected {netPeer}, info: {disconnectInfo.Reason}");
         NetPeers.Remove(netPeer.Id);
     }
 

@@ -22,5 +22,11 @@ namespace NORSAREL.Utils
                 return _instance;
             }
         }
+
+        protected virtual void Awake()
+        {
+            _isInstanceSet = true;
+            _instance = this as T;
+        }
     }
 }

@@ -1,0 +1,69 @@
+// Stand-in for Unity's Color: plain maths, only what the game calls.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = 1f;
+		}
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 1f, 0f, 1f); } }
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			return lhs.r == rhs.r && lhs.g == rhs.g && lhs.b == rhs.b && lhs.a == rhs.a;
+		}
+
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public bool Equals(Color other)
+		{
+			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color c && Equals(c);
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCode.Combine(r, g, b, a);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		}
+	}
+}
