@@ -31,6 +31,7 @@ namespace Player
 				energySwitch.tag = "EnergySwitch";
 				energySwitch.ExcelLine = 4;
 				energySwitch.ExcelColumn = 3 + k;
+				Box(energySwitch.gameObject, 0.5f, 0.5f, 0.2f);
 				Obj("Switch_StateA", energySwitch.transform);
 				Obj("Switch_StateB", energySwitch.transform, active: false);
 				var jauge = Add<EnergyJauge>("EnergyJauge", pair);
@@ -78,6 +79,7 @@ namespace Player
 				Box(Obj(side + "ArmTip", arm.TelescopicArm, 0, 0.3f), 0.3f, 0.3f, 0.3f);
 				var button = Add<ArmButton>(side + "ArmButton", Obj(side + "ArmButtonBase", game.transform, x, -3).transform);
 				button.TargetName = side + "Arm";
+				Box(button.gameObject, 0.5f, 0.5f, 0.2f);
 				var reach = Quaternion.Euler(45, 0, 0) * (Quaternion.Euler(0, 0, angleX) * new Vector3(0, 2.9f, 0));
 				var target = Add<ArmTarget>(side + "ArmTarget", game.transform, x + reach.x, reach.y, reach.z);
 				Solid(target.gameObject, Color.white);
