@@ -114,15 +114,15 @@ namespace Player
 			context.AccountantStuffToActive = new List<GameObject> { Office(menu) };
 		}
 
-		/// <summary>The accountant's side: the office camera, the computer, BOX, the real sheet and the fake one.</summary>
+		/// <summary>The accountant's side: the office camera on its shaking rig, the computer, BOX, the real sheet and the fake one.</summary>
 		static GameObject Office(UIMainMenu menu)
 		{
 			var office = Obj("Office");
 			menu.BOX = Obj("BOX", office.transform, active: false);
 			menu.BOX.AddComponent<Image>().color = Color.green;
-			var camera = Add<Camera>("OfficeCamera", office.transform, 0, 1, -2);
-			var shake = camera.gameObject.AddComponent<CameraShake>();
+			var shake = Add<CameraShake>("OfficeCameraRig", office.transform);
 			shake.ProgressCurve = AnimationCurve.Linear(0, 1, 1, 0);
+			var camera = Add<Camera>("OfficeCamera", shake.transform, 0, 1, -2);
 			camera.gameObject.AddComponent<ExcelSceneCamera>().SinglePlayerCameraPositionAndRotation = Obj("CameraSpot", office.transform, 0, 1, -1.5f).transform;
 			Add<ExcelComputer>("ExcelComputer", office.transform, 0, 0.5f, 0);
 
