@@ -1,4 +1,3 @@
-using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,17 +65,6 @@ namespace Player
 		public static ParticleSystem Particles(string name, Transform parent)
 		{
 			return Add<ParticleSystem>(name, parent);
-		}
-
-		public static void Rotate(GameObject g, float x, float y, float z)
-		{
-			g.transform.localEulerAngles = new Vector3(x, y, z);
-		}
-
-		public static T With<T>(T component, Action<T> set)
-		{
-			set(component);
-			return component;
 		}
 	}
 }

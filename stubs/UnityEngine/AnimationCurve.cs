@@ -18,7 +18,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		private Keyframe[] _keys;
-		private bool _smoothStep;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
@@ -32,20 +31,12 @@ namespace UnityEngine
 			{
 				_keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
 				Array.Sort(_keys, (p, q) => p.time.CompareTo(q.time));
-				_smoothStep = false;
 			}
 		}
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			AnimationCurve curve = Linear(timeStart, valueStart, timeEnd, valueEnd);
-			curve._smoothStep = true;
-			return curve;
 		}
 
 		public float Evaluate(float time)
@@ -76,10 +67,6 @@ namespace UnityEngine
 				return k1.value;
 			}
 			float t = (time - k0.time) / span;
-			if (_smoothStep)
-			{
-				t = t * t * (3f - 2f * t);
-			}
 			return k0.value + (k1.value - k0.value) * t;
 		}
 	}

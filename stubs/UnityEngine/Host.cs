@@ -66,7 +66,6 @@ namespace UnityEngine
 			scenes.ForEach(LoadScene);
 			_frame++;
 			Time.deltaTime = deltaTime;
-			Time.frameCount = _frame;
 			Clock += deltaTime;
 			Time.time = (float)Clock;
 			Physics.Step();
@@ -175,12 +174,6 @@ namespace UnityEngine
 		}
 
 		#endregion
-
-		/// <summary>Objects that are active in the hierarchy and not scaled to zero.</summary>
-		public static List<GameObject> Visible()
-		{
-			return Objects.Where(IsVisible).ToList();
-		}
 
 		public static bool IsVisible(GameObject g)
 		{

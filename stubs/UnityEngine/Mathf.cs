@@ -5,19 +5,12 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
-		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f)
 		{
 			return MathF.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return MathF.Cos(f);
 		}
 
 		public static float Atan2(float y, float x)
@@ -68,19 +61,9 @@ namespace UnityEngine
 			return MathF.Ceiling(f);
 		}
 
-		public static float Floor(float f)
-		{
-			return MathF.Floor(f);
-		}
-
 		public static int FloorToInt(float f)
 		{
 			return (int)MathF.Floor(f);
-		}
-
-		public static int RoundToInt(float f)
-		{
-			return (int)MathF.Round(f);
 		}
 
 		public static float Log10(float f)
@@ -93,11 +76,6 @@ namespace UnityEngine
 			return MathF.Pow(f, p);
 		}
 
-		public static float Lerp(float a, float b, float t)
-		{
-			return a + (b - a) * Clamp01(t);
-		}
-
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			float diff = target - current;
@@ -106,11 +84,6 @@ namespace UnityEngine
 				return target;
 			}
 			return current + MathF.Sign(diff) * maxDelta;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8f);
 		}
 
 		public static float Repeat(float t, float length)

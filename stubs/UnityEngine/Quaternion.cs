@@ -65,18 +65,6 @@ namespace UnityEngine
 		}
 
 		// Forward = (sin y cos x, -sin x, cos y cos x) for Euler(x, y, 0).
-		public static Quaternion LookRotation(Vector3 forward)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude == 0f)
-			{
-				return identity;
-			}
-			float pitch = MathF.Asin(Mathf.Clamp(-f.y, -1f, 1f)) * Mathf.Rad2Deg;
-			float yaw = MathF.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-			return Euler(pitch, yaw, 0f);
-		}
-
 		// With M = Ry Rx Rz: m12 = -sin x, (m02, m22) = cos x (sin y, cos y), (m10, m11) = cos x (sin z, cos z).
 		public Vector3 eulerAngles
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get { return time; } }
 		public static float fixedUnscaledDeltaTime { get { return 0.02f; } }
-		public static int frameCount { get; internal set; }
 	}
 
 	public enum KeyCode
