@@ -216,7 +216,12 @@ namespace Player
 
 		static bool Usable(GameObject g)
 		{
-			if (!Host.IsVisible(g) || Covered(g))
+			return Reachable(g, !Covered(g));
+		}
+
+		static bool Reachable(GameObject g, bool uncovered = true)
+		{
+			if (!Host.IsVisible(g) || !uncovered)
 			{
 				Host.Output(g.name + " cannot be reached");
 				return false;
@@ -263,9 +268,8 @@ namespace Player
 				Frame();
 				return;
 			}
-			if (!Host.IsVisible(g))
+			if (!Reachable(g))
 			{
-				Host.Output(g.name + " cannot be reached");
 				return;
 			}
 			PointAt(g);
@@ -277,9 +281,8 @@ namespace Player
 
 		static void Drag(GameObject g, GameObject target)
 		{
-			if (!Host.IsVisible(g))
+			if (!Reachable(g))
 			{
-				Host.Output(g.name + " cannot be reached");
 				return;
 			}
 			PointAt(g);

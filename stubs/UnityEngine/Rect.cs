@@ -16,18 +16,6 @@ namespace UnityEngine
 			_height = height;
 		}
 
-		public float x
-		{
-			get { return _x; }
-			set { _x = value; }
-		}
-
-		public float y
-		{
-			get { return _y; }
-			set { _y = value; }
-		}
-
 		public float width
 		{
 			get { return _width; }
