@@ -21,7 +21,7 @@ namespace Player
 			{ "Acct1", 3f }, { "Acct2", 2f }, { "Acct3", 2f }, { "Acct4", 3f }, { "Acct5", 2f },
 			{ "keyboardLong", 1f }, { "explosion", 2f }, { "Alarm", 1.5f }, { "SUCCESS", 1f }, { "GameSparks", 1f },
 			{ "DoorOpen", 1f }, { "Button", 0.2f }, { "teleport", 1f }, { "fuse", 0.3f }, { "unfuse", 0.3f },
-			{ "Click", 0.1f }, { "Music", 60f }
+			{ "Click", 0.1f }, { "Music", 60f }, { "Office", 60f }
 		};
 		static readonly Dictionary<string, AudioClip> Clips = new Dictionary<string, AudioClip>();
 
@@ -118,6 +118,10 @@ namespace Player
 		static GameObject Office(UIMainMenu menu)
 		{
 			var office = Obj("Office");
+			var officeSound = office.AddComponent<AudioSource>();
+			officeSound.clip = Clip("Office");
+			officeSound.loop = true;
+			office.AddComponent<PlayAudioSourceOnEnable>();
 			menu.BOX = Obj("BOX", office.transform, active: false);
 			menu.BOX.AddComponent<Image>().color = Color.green;
 			var shake = Add<CameraShake>("OfficeCameraRig", office.transform);

@@ -26,7 +26,7 @@ namespace Tests
 			Assert.Equal(60, game.Cell(1, 1).Value);
 			Assert.Equal(-129, game.Cell(2, 1).Value);
 			Assert.Equal(1001, game.Cell(4, 1).Value);
-			Assert.Equal(new[] { "[sound] Click", "[sound] Jani1", "[sound] Acct1", "[sound] Jani2", "[sound] Acct2", "[sound] keyboardLong" }, lines.Where(l => l.StartsWith("[sound]") && l != "[sound] Music"));
+			Assert.Equal(new[] { "[sound] Click", "[sound] Office", "[sound] Jani1", "[sound] Acct1", "[sound] Jani2", "[sound] Acct2", "[sound] keyboardLong" }, lines.Where(l => l.StartsWith("[sound]") && l != "[sound] Music"));
 			var screen = game.Screen();
 			Assert.Contains("Cell4_4/CellViewFloat: 3011/0=", screen);
 			Assert.Contains("Cell3_5/CellViewFloat: Zero", screen);
@@ -50,17 +50,19 @@ namespace Tests
 			var game = new Driver().AfterIntro();
 			Assert.True(ContextManager.Instance.IsCutsceneDone);
 			Assert.Contains("[animator] Ship: Boom", game.Lines);
+			Assert.Contains("[sound] Office", game.Lines.SkipWhile(l => l != "[animator] Ship: Boom"));
 			float countdown = game.Cell(1, 1).Value;
 			game.Run("wait 2");
 			Assert.Equal(countdown - 2, game.Cell(1, 1).Value);
 			Assert.Contains("RealSheet/Content/Lines/Line(Clone)[1]/Cell(Clone)[0]/CellViewFloat: " + (countdown - 2), game.Screen());
 
-			game.Run("key Tab", "wait 0.1");
+			Assert.DoesNotContain("[sound] Office", game.Run("key Tab", "wait 0.1"));
 			Assert.True(ContextManager.Instance.IsJanitor);
 			Assert.Contains("SelfDestructPanel/Countdown: " + (countdown - 2), game.Screen());
+			Assert.Contains("[sound] Office", game.Run("key Tab", "wait 0.1"));
 			game.Run("key F2", "key Tab");
 			Assert.False(ContextManager.Instance.IsSinglePlayerMode);
-			Assert.True(ContextManager.Instance.IsJanitor);
+			Assert.False(ContextManager.Instance.IsJanitor);
 		}
 
 		[Fact]
