@@ -112,6 +112,7 @@ public class ExcellentManager : Singleton<ExcellentManager>
 			else
 			{
 				_excelData[row][col].Value = value;
+				_excelData[row][col].Locked = locked;
 			}
 		}
     }

@@ -65,9 +65,9 @@ public class RepairableSubsystem : RaycastableObject
                 }
             }
         }
-        else
+        else if (m_isBroken)
         {
-            playingSparkSound -= Time.fixedUnscaledDeltaTime;
+            playingSparkSound -= Time.unscaledDeltaTime;
             if (playingSparkSound < 0)
             {
                 playingSparkSound = SoundManager.Instance.PlaySound("GameSparks", 1f);

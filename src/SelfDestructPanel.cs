@@ -18,7 +18,7 @@ public class SelfDestructPanel : MonoBehaviour
             {
                 selfDestructTimer = (int)Singleton<ExcellentManager>.Instance.GetCellValue(1, 1).Value;
 
-                soundPlaying -= Time.fixedUnscaledDeltaTime;
+                soundPlaying -= Time.unscaledDeltaTime;
                 if(selfDestructTimer < 60 && soundPlaying < 0)
                 { 
                     soundPlaying = SoundManager.Instance.PlaySound("Alarm", 1f);

@@ -28,9 +28,12 @@ public class TeleporterPlatform : MonoBehaviour
         if(other.GetComponent<FirstPersonCharacter>())
         {
 
-            Singleton<ExcellentManager>.Instance.LockCell(1, 3, true);
-            Singleton<ExcellentManager>.Instance.LockCell(1, 4, true);
-            Singleton<ExcellentManager>.Instance.LockCell(1, 5, true);
+            if(Singleton<ExcellentManager>.Instance != null)
+            {
+                Singleton<ExcellentManager>.Instance.LockCell(1, 3, true);
+                Singleton<ExcellentManager>.Instance.LockCell(1, 4, true);
+                Singleton<ExcellentManager>.Instance.LockCell(1, 5, true);
+            }
 
             CharacterIsOn = false;
             particles.Stop(); 

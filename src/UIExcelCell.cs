@@ -78,7 +78,7 @@ public class UIExcelCell : UIExcelCellBase
 
     public void OnEndEditFloat()
     {
-        var value = float.Parse(CellViewFloat.InputFieldValue.text);
+        float.TryParse(CellViewFloat.InputFieldValue.text, out float value);
         Singleton<ExcellentManager>.Instance.SetCellValue(XLine, XColumn, value, false);
     }
 

@@ -4,7 +4,7 @@ using Norvatra.UIAnimations;
 using AnimationEvent = Norvatra.UIAnimations.AnimationEvent;
 
 /// <summary>
-/// Toggle reads activeInHierarchy, so a target under an inactive parent is switched on, not off.
+/// Toggle flips the target's own active state, so it works under an inactive parent too.
 /// </summary>
 public class AnimationEventSetActive : AnimationEvent
 {
@@ -25,7 +25,7 @@ public class AnimationEventSetActive : AnimationEvent
 		}
 		else if (ActionSetActive == SetActiveAction.Toggle)
 		{
-			obj.SetActive(!obj.activeInHierarchy);
+			obj.SetActive(!obj.activeSelf);
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace NORSAREL.Networking
             msg.Put(DictValue.Count);
             foreach (var param in DictValue)
             {
-                msg.Put(param.Key, 20);
+                msg.Put(param.Key);
                 msg.Put(param.Value);
             }
         }
@@ -44,7 +44,7 @@ namespace NORSAREL.Networking
             count = msg.GetInt();
             for (int i = 0; i < count; i++)
             {
-                DictValue.Add(msg.GetString(20), msg.GetInt());
+                DictValue.Add(msg.GetString(), msg.GetInt());
             }
         }
     }

@@ -30,6 +30,7 @@ namespace NORSAREL.Networking
         private const float ConnectInitTime = 2.5f;
         private const int ConnectTryLimit = 5;
         private int _connectTries;
+        private string _serverIP = "localhost";
         
         public NetDataWriter _dataWriter;
 
@@ -75,6 +76,7 @@ namespace NORSAREL.Networking
         public void Connect(string ip)
         {
             _connectTries = 0;
+            _serverIP = ip;
             
             if (GetConnectionState == ConnectionState.Connecting || GetConnectionState == ConnectionState.Connected)
             {
@@ -96,8 +98,9 @@ namespace NORSAREL.Networking
         {
             if (_connectTries < ConnectTryLimit)
             {
-                _connectTries++;
-                Connect();
+                int tries = _connectTries + 1;
+                Connect(_serverIP);
+                _connectTries = tries;
             }
             else
             {
@@ -131,6 +134,7 @@ namespace NORSAREL.Networking
         public void OnPeerDisconnected(NetPeer peer, DisconnectInfo disconnectInfo)
         {
             Debug.Log($"Peer Disconnected: {peer.Id}");
+            SetConnectionState(ConnectionState.Disconnected);
         }
         
         public void OnNetworkError(System.Net.IPEndPoint endPoint, System.Net.Sockets.SocketError socketError)

@@ -56,6 +56,7 @@ public class NetworkServer : Singleton<NetworkServer>, INetEventListener, INetLo
         _netManager?.Stop();
 
         ServerReady = false;
+        ClientReady = false;
     }
 
     public string GetIP() {
@@ -113,6 +114,7 @@ public class NetworkServer : Singleton<NetworkServer>, INetEventListener, INetLo
     public void OnPeerDisconnected(NetPeer netPeer, DisconnectInfo disconnectInfo) {
         Debug.Log($"Peer disconnected {netPeer}, info: {disconnectInfo.Reason}");
         NetPeers.Remove(netPeer.Id);
+        ClientReady = false;
     }
 
     /// <summary>

@@ -15,8 +15,8 @@ namespace NORSAREL.Utils
             {
                 if (!_isInstanceSet)
                 {
-                    _isInstanceSet = true;
                     _instance = FindObjectOfType<T>();
+                    _isInstanceSet = _instance != null;
                 }
 
                 return _instance;
