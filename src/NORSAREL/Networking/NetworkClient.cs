@@ -126,7 +126,7 @@ namespace NORSAREL.Networking
             
             var dataWriter = GetWriter();
             
-            dataWriter.Put(2);
+            dataWriter.Put((int)OpCodes.ConnectionReady);
             
             Send(dataWriter);
         }

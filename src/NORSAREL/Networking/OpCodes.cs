@@ -1,6 +1,6 @@
 namespace NORSAREL.Networking
 {
-    /// The first int of every message. ConnectionReady is 2: NetworkClient.OnPeerConnected sends a bare 2.
+    /// The first int of every message.
     public enum OpCodes
     {
         Test = 0,
