@@ -30,7 +30,7 @@ public class ExcellentManager : Singleton<ExcellentManager>
 
 	Dictionary<int, Dictionary<int, CellData>> _excelData = new Dictionary<int, Dictionary<int, CellData>>();
 
-	float _dataRateInMS = 0.1f; // Send every 100ms
+	float _dataRateInSeconds = 0.1f; // Send every 100ms
 	float _dataRateTimer;
 	
 	void Start()
@@ -52,7 +52,7 @@ public class ExcellentManager : Singleton<ExcellentManager>
 		if (Mode == ConnectionMode.Server && Server.ConnectionReady && _dataRateTimer < 0)
         {
 			SendExcelData();
-			_dataRateTimer = _dataRateInMS;
+			_dataRateTimer = _dataRateInSeconds;
         }
 
 		_dataRateTimer -= Time.unscaledDeltaTime;

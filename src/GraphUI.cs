@@ -203,11 +203,10 @@ public class GraphUI : MonoBehaviour
 				// Each remaining point gets an x label 25 units below the bottom edge.
 				foreach (var item in singleLayerData)
 				{
-					GraphData currentData = item;
 					TextMeshProUGUI text = GetAxisText();
 					text.alignment = TextAlignmentOptions.Midline;
-					text.text = OnFormat == null ? currentData.Coords.x.ToString() : OnFormat(currentData.Coords.x);
-					text.transform.localPosition = ValuePositionToRectPosition(new Vector2(currentData.Coords.x, dataRect.yMin), dataRect, positionRectView) + new Vector2(0, -25);
+					text.text = OnFormat == null ? item.Coords.x.ToString() : OnFormat(item.Coords.x);
+					text.transform.localPosition = ValuePositionToRectPosition(new Vector2(item.Coords.x, dataRect.yMin), dataRect, positionRectView) + new Vector2(0, -25);
 				}
 				// For 0..40 with interval 10: floor(40/10)+1 = 5 labels, at 0, 10, 20, 30 and 40.
 				int yLabelCount = Mathf.FloorToInt((dataRect.yMax - dataRect.yMin) / yInterval) + 1;
@@ -339,13 +338,13 @@ public class GraphUI : MonoBehaviour
 			}
 		}
 
-		TextMeshProUGUI line = Instantiate(LabelAxisModel).GetComponent<TextMeshProUGUI>();
-		line.gameObject.SetActive(true);
+		TextMeshProUGUI text = Instantiate(LabelAxisModel);
+		text.gameObject.SetActive(true);
 		// Labels share LineModel's parent, so they use the same local space as the lines.
-		line.transform.SetParent(LineModel.parent);
-		line.transform.localScale = Vector3.one;
-		line.transform.localPosition = Vector3.zero;
-		_axisTexts.Add(line);
-		return line;
+		text.transform.SetParent(LineModel.parent);
+		text.transform.localScale = Vector3.one;
+		text.transform.localPosition = Vector3.zero;
+		_axisTexts.Add(text);
+		return text;
 	}
 }

@@ -81,8 +81,6 @@ public class UIExcel : MonoBehaviour
         ButtonSwitchToJanitor.SetActive(ContextManager.Instance.IsSinglePlayerMode);
         ButtonUndo.SetActive(Singleton<ExcellentManager>.Instance.GetCellValue(9, 1).Value == 72 && !IsFake);
 
-        var janit= Singleton<ExcellentManager>.Instance.GetCellValue(1, 1);
-        var scient = Singleton<ExcellentManager>.Instance.GetCellValue(2, 1);
         if (Input.GetKeyDown(KeyCode.F1))
         {
             IsGlitchStarted = !IsGlitchStarted;
